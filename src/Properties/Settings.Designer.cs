@@ -13,5 +13,14 @@ namespace RenbeRen.Properties {
             }
         }
         
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("whois.arin.net")]
+        public string WhoisServer {
+            get {
+                return ((string)(this["WhoisServer"]));
+            }
+        }
+        
     }
 }

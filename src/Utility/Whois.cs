@@ -17,7 +17,7 @@ namespace WebTools
 
         public static string lookup(string domainname, RecordType recordType)
         {
-            System.Collections.Generic.List<string> linesreceived = lookup(domainname, recordType, "whois.arin.net");
+            System.Collections.Generic.List<string> linesreceived = lookup(domainname, recordType, RenbeRen.Properties.Settings.Default.WhoisServer);
             string result = "";
             foreach (string line in linesreceived)
             {
@@ -33,7 +33,7 @@ namespace WebTools
         {
             if (whois_server_address == "")
             {
-                whois_server_address = "whois.arin.net";
+                whois_server_address = RenbeRen.Properties.Settings.Default.WhoisServer;
             }
 
             /*     Allowed ARIN Format keywords
