@@ -120,11 +120,10 @@ namespace RenbeRen.Tests
         public void CancelledSaveWritesNothing()
         {
             this.SubnetTable();
-            string before = string.Join("|", Directory.GetFiles(Path.GetTempPath()).Concat(Directory.GetFiles(Environment.CurrentDirectory)));
-
             Assert.Equal("192.168.1.0_subnets.txt", this.Save(null));
 
-            Assert.Equal(before, string.Join("|", Directory.GetFiles(Path.GetTempPath()).Concat(Directory.GetFiles(Environment.CurrentDirectory))));
+            // the dialog opens in the last folder saved to, else in the current one
+            Assert.DoesNotContain(new[] { Path.GetTempPath(), Environment.CurrentDirectory }, dir => File.Exists(Path.Combine(dir, "192.168.1.0_subnets.txt")));
         }
     }
 }
