@@ -30,7 +30,7 @@ namespace RenbeRen
 
         private static string IPAddrToBinary(string input)
         {
-            return String.Join("", ((input.Split('.')).Select(x => Convert.ToString(int.Parse(x), 2).PadLeft(8, '0'))).ToArray());
+            return String.Join("", input.Split('.').Select(x => Convert.ToString(int.Parse(x), 2).PadLeft(8, '0')));
         }
 
         static string StringBinaryToIP(string input)
@@ -40,10 +40,10 @@ namespace RenbeRen
             byte b3 = Convert.ToByte(input.Substring(16, 8), 2);
             byte b4 = Convert.ToByte(input.Substring(24, 8), 2);
 
-            string s1 = Convert.ToString(Convert.ToInt16(b1));
-            string s2 = Convert.ToString(Convert.ToInt16(b2));
-            string s3 = Convert.ToString(Convert.ToInt16(b3));
-            string s4 = Convert.ToString(Convert.ToInt16(b4));
+            string s1 = Convert.ToString(b1);
+            string s2 = Convert.ToString(b2);
+            string s3 = Convert.ToString(b3);
+            string s4 = Convert.ToString(b4);
 
             s1 = s1.PadLeft(3, ' ');
             s2 = s2.PadLeft(3, ' ');
@@ -64,7 +64,7 @@ namespace RenbeRen
         }
         uint ipToUInt(uint first, uint second, uint third, uint fourth)
         {
-            return Convert.ToUInt32((first << 24) | (second << 16) | (third << 8) | (fourth));
+            return (first << 24) | (second << 16) | (third << 8) | fourth;
         }
         static string StringBinaryToIP_nospacy(string input)
         {
@@ -73,10 +73,10 @@ namespace RenbeRen
             byte b3 = Convert.ToByte(input.Substring(16, 8), 2);
             byte b4 = Convert.ToByte(input.Substring(24, 8), 2);
 
-            string s1 = Convert.ToString(Convert.ToInt16(b1));
-            string s2 = Convert.ToString(Convert.ToInt16(b2));
-            string s3 = Convert.ToString(Convert.ToInt16(b3));
-            string s4 = Convert.ToString(Convert.ToInt16(b4));
+            string s1 = Convert.ToString(b1);
+            string s2 = Convert.ToString(b2);
+            string s3 = Convert.ToString(b3);
+            string s4 = Convert.ToString(b4);
 
             return s1 + "." + s2 + "." + s3 + "." + s4;
         }
@@ -165,7 +165,7 @@ namespace RenbeRen
             {
 
                 dataGridView1.Rows.Add(IntToIp(ip), mask, wildcard, Convert.ToString(nh),
-                    Convert.ToString(IntToIp(ip + 1)) + " - " + Convert.ToString(IntToIp(ip + nh)), Convert.ToString(IntToIp(ip + nh + 1)));
+                    IntToIp(ip + 1) + " - " + IntToIp(ip + nh), IntToIp(ip + nh + 1));
 
 
                
