@@ -203,7 +203,6 @@ namespace RenbeRen
 
                 sw.Write(Clipboard.GetText(TextDataFormat.Text));
                 sw.Dispose();
-                sw.Close();
             }
         }
 
