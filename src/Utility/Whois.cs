@@ -49,7 +49,7 @@ namespace WebTools
 
             System.Net.Sockets.TcpClient clientSocket = new System.Net.Sockets.TcpClient();
             clientSocket.Connect(whois_server_address, 43);
-            byte[] Buffer = System.Text.Encoding.ASCII.GetBytes(request.ToCharArray());
+            byte[] Buffer = System.Text.Encoding.ASCII.GetBytes(request);
             clientSocket.GetStream().Write(Buffer, 0, request.Length);
 
             System.IO.StreamReader sr = new System.IO.StreamReader(clientSocket.GetStream(), System.Text.Encoding.ASCII);
